@@ -58,9 +58,9 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
+        ChangeState("Play");
         LoadPlayerData();
         flagTotem = false;
-        ChangeState("Play");
     }
 
     public void SetJoy(Vector2 v)

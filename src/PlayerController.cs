@@ -514,7 +514,7 @@ public class PlayerController : MonoBehaviour {
             TryToSpawnFood();
         }
 
-        if (gm.gameState == GameManager.GameState.GAME) {
+        if (gm.gameState == GameManager.GameState.Play) {
             UpdateStats();
             UpdateDebug();
         }
@@ -532,7 +532,7 @@ public class PlayerController : MonoBehaviour {
     public void FixedUpdate(){
             btnDown.SetActive(playerType != PlayerType.Ground && playerFly.ReadyToLand());
 
-        if (gm.gameState == GameManager.GameState.GAME){
+        if (gm.gameState == GameManager.GameState.Play){
             UpdateMovement();
         }
 
