@@ -47,7 +47,7 @@ public static class Scenes
         Box(fly, 0.2f, 0.2f, 0.2f, true);
         GameObject forward = Box(Make("trforward", player.transform, 0, 0, 0.4f), 0.3f, 0.3f, 0.3f, true);
         forward.AddComponent<PlayerTriggerCollider>();
-        Box(Make("trforwardGRD", player.transform, 0, -0.1f, 0.3f), 0.2f, 0.2f, 0.2f, true).AddComponent<PlayerTriggerCollider>();
+        Box(Make("trforwardGRD", player.transform, 0, -0.3f, 0.3f), 0.2f, 0.2f, 0.2f, true).AddComponent<PlayerTriggerCollider>();
         Box(Make("Ground", null, 0, -0.5f, 0), 40, 1, 40, false);
         Transform foods = Make("Foods").transform;
         Slot(foods, 0, 6);
