@@ -139,24 +139,23 @@ public static class Scenes
     /// <summary>Each click starts a fresh rewarded ad, as instantiating its prefab would.</summary>
     static GameObject RewardButton(string name, Transform parent, int rewardType)
     {
-        Button button = null;
-        button = Btn(name, parent, () =>
+        GBNHZbtnReward reward = Add<GBNHZbtnReward>(name, parent);
+        reward.loading = Make("Loading", reward.transform);
+        reward.loading.SetActive(false);
+        reward.gameObject.AddComponent<Button>().onClick.AddListener(() =>
         {
             GBNHZshowReward ad = Add<GBNHZshowReward>("RewardAd");
-            ad.btn = button.gameObject;
+            ad.btn = reward.gameObject;
             ad.rewardType = rewardType;
-            button.GetComponent<GBNHZbtnReward>().loading.SetActive(true);
+            reward.loading.SetActive(true);
         });
-        GBNHZbtnReward reward = button.gameObject.AddComponent<GBNHZbtnReward>();
-        reward.loading = Make("Loading", button.transform);
-        reward.loading.SetActive(false);
-        return button.gameObject;
+        return reward.gameObject;
     }
 
     static Image Upgrade(string name, Transform parent, UpgradeManager um, out Image bar, out Text count)
     {
-        Button button = null;
-        button = Btn(name, parent, () => um.UpgradeButton(button));
+        Button button = Add<Button>(name, parent);
+        button.onClick.AddListener(() => um.UpgradeButton(button));
         bar = Add<Image>(name + "Bar", parent);
         count = Add<Text>(name + "Count", parent);
         return button.gameObject.AddComponent<Image>();

@@ -58,7 +58,6 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
-        ChangeState("Play");
         LoadPlayerData();
         flagTotem = false;
     }

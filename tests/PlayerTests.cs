@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 
@@ -133,7 +134,7 @@ public class PlayerTests : SceneTest
         Assert.False(pc.humans[0].isTriggered);
         Frames(120);
         Assert.Equal((55, 2.15f), (pc.healthCurrent, (float)Math.Round(FlyAt.y, 2)));
-        Assert.True(Find<AudioSource>("soundPunch").isPlaying && Find<UnityEngine.UI.Image>("FadeRed").color.a > 0.5f);
+        Assert.True(Find<AudioSource>("soundPunch").isPlaying && Find<Image>("FadeRed").color.a > 0.5f);
         Assert.True(pc.enemyHitTimer > 9f);
         Assert.False(pc.humans[1].isTriggered);
         Assert.Equal(PlayerType.Bird, pc.playerType);
@@ -147,9 +148,10 @@ public class PlayerTests : SceneTest
         Frames(1);
         Assert.Equal(55, pc.healthCurrent);
         Assert.True(FlyAt.x < 3.1f && pc.enemyHitTimer > 9.9f);
-        Assert.True(Find<AudioSource>("soundPunch").isPlaying && Find<UnityEngine.UI.Image>("FadeRed").color.a > 0.9f);
+        Assert.True(Find<AudioSource>("soundPunch").isPlaying && Find<Image>("FadeRed").color.a > 0.9f);
+        Frames(50);
+        Assert.Equal(0f, Find<Image>("FadeRed").color.a);
 
-        Frames(1);
         GameObject.Find("Cow").transform.position = new Vector3(4, 3.8f, 3);
         Place(4, 4.5f, 3);
         Frames(1);
@@ -166,7 +168,7 @@ public class PlayerTests : SceneTest
         Assert.Equal((1, 100), (pc.foodCurrent, pc.healthCurrent));
         Frames(250);
         Assert.Equal((0, 95, 3), (pc.foodCurrent, pc.healthCurrent, pc.inFd.sas));
-        Assert.True(Find<UnityEngine.UI.Image>("FadeRed").color.a > 0.5f);
+        Assert.True(Find<Image>("FadeRed").color.a > 0.5f);
     }
 
     [Fact]
