@@ -48,7 +48,7 @@ public class PlayerTests : SceneTest
         Load("game");
         Click("Fly");
         Assert.False(Shows("Land"));
-        Rest();
+        LandAt(0, -5);
         Assert.Equal(PlayerType.Ground, pc.playerType);
         Assert.False(Find<AudioSource>("soundBuzz").isPlaying || Shows("TurboPanel"));
         pc.energyCurrent = 10;
@@ -74,9 +74,7 @@ public class PlayerTests : SceneTest
         Load("game");
         GameObject burger = Serve(0, 1).gameObject;
         (pc.foodCurrent, pc.healthCurrent, pc.healthMax) = (5, 50, 300);
-        Place(0, 0.15f, 6.6f);
-        Frames(1);
-        Click("Land");
+        LandAt(0, 6.6f);
         Frames(190);
         Assert.True(burger.activeSelf && Shows("Eating"));
         Frames(20);
@@ -92,9 +90,7 @@ public class PlayerTests : SceneTest
         GameObject egg = Serve(0, 2).gameObject;
         pc.disgustCurrent = 2;
         pc.foodCurrent = 0;
-        Place(0, 0.15f, 6.6f);
-        Frames(1);
-        Click("Land");
+        LandAt(0, 6.6f);
         Frames(140);
         Assert.True(egg.activeSelf);
         Frames(20);
@@ -107,9 +103,7 @@ public class PlayerTests : SceneTest
     {
         Load("game");
         GameObject burger = Serve(0, 1).gameObject;
-        Place(0, 0.15f, 6.6f);
-        Frames(1);
-        Click("Land");
+        LandAt(0, 6.6f);
         Frames(100);
         Assert.True(pc.humans[0].isTriggered);
         Place(0, 0.15f, -5);
@@ -126,9 +120,7 @@ public class PlayerTests : SceneTest
     {
         Load("game");
         Serve(1, 1);
-        Place(-10, 0.15f, 8.6f);
-        Frames(1);
-        Click("Land");
+        LandAt(-10, 8.6f);
         Frames(2);
         Assert.True(pc.humans[1].isTriggered);
         Assert.False(pc.humans[0].isTriggered);
@@ -162,7 +154,7 @@ public class PlayerTests : SceneTest
     public void HungerEatsFoodThenHealthWithAWarningAndAFlash()
     {
         Load("game");
-        Rest();
+        LandAt(0, -5);
         pc.foodCurrent = 2;
         Frames(255);
         Assert.Equal((1, 100), (pc.foodCurrent, pc.healthCurrent));
@@ -175,7 +167,7 @@ public class PlayerTests : SceneTest
     public void LowHealthAndEnergyBlinkTheirBarsAndValuesStayWithinMax()
     {
         Load("game");
-        Rest();
+        LandAt(0, -5);
         pc.healthCurrent = 25;
         Frames(6);
         Assert.Equal((3, 0.3f, 0.25f), (pc.inHp.sas, pc.barHealth.color.a, pc.barHealth.fillAmount));
@@ -203,9 +195,7 @@ public class PlayerTests : SceneTest
         Serve(2, 0);
         slots[1].gameObject.SendMessage("OnBecameVisible");
         slots[2].gameObject.SendMessage("OnBecameVisible");
-        Place(0, 0.15f, 6.6f);
-        Frames(1);
-        Click("Land");
+        LandAt(0, 6.6f);
         Frames(260);
         Assert.True(slots[0].GetChild(1).gameObject.activeSelf || slots[0].GetChild(2).gameObject.activeSelf);
         Assert.All(slots.Skip(1), s => Assert.False(s.GetChild(1).gameObject.activeSelf || s.GetChild(2).gameObject.activeSelf));

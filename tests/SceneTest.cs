@@ -32,10 +32,10 @@ public abstract class SceneTest
         pc = gm?.GetComponent<PlayerController>();
     }
 
-    /// <summary>Lands the fly on open ground.</summary>
-    protected void Rest()
+    /// <summary>Lands the fly on the ground there; (0, -5) is open ground.</summary>
+    protected void LandAt(float x, float z)
     {
-        Place(0, 0.15f, -5);
+        Place(x, 0.15f, z);
         Frames(1);
         Click("Land");
     }
