@@ -131,8 +131,8 @@ public class GameManager : MonoBehaviour
     public void LevelRestart()
     {
         // Set before SavePlayerPrefs so "totem" is stored as 1 and the next run starts at half
-        // health. timeScale isn't reset here because Awake in the reloaded scene sets it to 1
-        // through ChangeState.
+        // health. timeScale isn't reset here because Awake in the reloaded scene sets it through
+        // ChangeState.
         flagTotem = true;
         GetComponent<UpgradeManager>().SavePlayerPrefs();
         Application.LoadLevel("game");

@@ -400,12 +400,13 @@ public class PlayerController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The attempt succeeds only if the randomly picked slot is off screen. Update keeps retrying
-    /// every frame while foodBalance is negative.
+    /// The attempt succeeds only if the randomly picked slot is off screen and holds no food.
+    /// Update keeps retrying every frame while foodBalance is negative.
     /// </summary>
     void TryToSpawnFood() {
         int foodIndex = Random.Range(0, allFoods.childCount);
-        if (!allFoods.GetChild(foodIndex).GetComponent<VisualDetect>().isVisible()) {
+        if (!allFoods.GetChild(foodIndex).GetComponent<VisualDetect>().isVisible()
+            && !allFoods.GetChild(foodIndex).GetChild(1).gameObject.activeSelf && !allFoods.GetChild(foodIndex).GetChild(2).gameObject.activeSelf) {
             // The integer Random.Range excludes its upper bound, so option is 1 or 2 and
             // optionalter is the other.
             int option = Random.Range(1, 3);

@@ -88,6 +88,7 @@ public class PlayerTests : SceneTest
     {
         Load("game");
         GameObject egg = Serve(0, 2).gameObject;
+        egg.transform.parent.gameObject.SendMessage("OnBecameVisible");
         pc.disgustCurrent = 2;
         pc.foodCurrent = 0;
         LandAt(0, 6.6f);
@@ -199,6 +200,14 @@ public class PlayerTests : SceneTest
         Frames(260);
         Assert.True(slots[0].GetChild(1).gameObject.activeSelf || slots[0].GetChild(2).gameObject.activeSelf);
         Assert.All(slots.Skip(1), s => Assert.False(s.GetChild(1).gameObject.activeSelf || s.GetChild(2).gameObject.activeSelf));
+
+        slots[1].gameObject.SendMessage("OnBecameInvisible");
+        slots[2].gameObject.SendMessage("OnBecameInvisible");
+        GameObject egg = Serve(1, 2).gameObject;
+        Serve(2, 2);
+        Frames(300);
+        Assert.True(slots[0].GetChild(1).gameObject.activeSelf || slots[0].GetChild(2).gameObject.activeSelf);
+        Assert.True(egg.activeSelf && !slots[1].GetChild(1).gameObject.activeSelf);
     }
 
     [Fact]
