@@ -57,9 +57,9 @@ public class PlayerController : MonoBehaviour {
     public Animator anim;
     public Text TEXTINFO;
 
-    Vector3 trforlocalscale;
+    Vector3 trForwardLocalScale;
     GameManager gm;
-    float maxspeed, tenergy, t, trft, oot, jumpf;
+    float maxspeed, tenergy, hungerTimer, forwardMarkerTimer, oot, jumpf;
     public float jumptimer;
     public bool inair;
     public Transform trJump;
@@ -203,7 +203,7 @@ public class PlayerController : MonoBehaviour {
                 player.transform.Translate(transform.forward * runSpeed * Time.deltaTime * gm.JoyPos.y*0.2f);
             } else if (gm.JoyPos.y < -0.2f) {
                 player.transform.Translate(Vector3.down * 0.45f * Time.deltaTime * -gm.JoyPos.y);
-                rbpl.velocity = new Vector3(rbpl.velocity.x, runSpeed * -0.17f, rbpl.velocity.z);
+                playerRigidbody.velocity = new Vector3(playerRigidbody.velocity.x, runSpeed * -0.17f, playerRigidbody.velocity.z);
                 player.transform.Translate(transform.forward * runSpeed * Time.deltaTime * -gm.JoyPos.y*0.2f);
             }
         } else if(playerType == PlayerType.Ground){
@@ -315,19 +315,19 @@ public class PlayerController : MonoBehaviour {
     /// single call.
     /// </summary>
     void UpdateStats(){
-        trForward.localScale = trforlocalscale;
-        trft += Time.deltaTime;
-        if (trft > 1) {
-            trft = 0f;
-            trForward.localScale = new Vector3(trforlocalscale.x, trforlocalscale.y, 0.01f);
+        trForward.localScale = trForwardLocalScale;
+        forwardMarkerTimer += Time.deltaTime;
+        if (forwardMarkerTimer > 1) {
+            forwardMarkerTimer = 0f;
+            trForward.localScale = new Vector3(trForwardLocalScale.x, trForwardLocalScale.y, 0.01f);
         }
 
         // Hunger loses 1 every 5 seconds of unpaused time. At zero, each tick costs 5 health and
         // hunger stays clamped at 0.
         if (Time.timeScale > 0) {
-            t += Time.deltaTime;
-            if (t > 5f) {
-                t = 0f;
+            hungerTimer += Time.deltaTime;
+            if (hungerTimer > 5f) {
+                hungerTimer = 0f;
                 foodCurrent -= 1;
                 if (foodCurrent <= 0) {
                     healthCurrent -= 5;
@@ -352,14 +352,14 @@ public class PlayerController : MonoBehaviour {
         // Children 1 and 2 of a food slot are its two food variants. The spawn code activates only
         // one of them.
         if (!isEating && playerFly.getNearestFood() != null) {
-            GameObject animal = playerFly.getNearestFood();
-            if (animal.transform.GetChild(1).gameObject.activeSelf) {
+            GameObject nearestFood = playerFly.getNearestFood();
+            if (nearestFood.transform.GetChild(1).gameObject.activeSelf) {
                 isEating = true;
-                StartCoroutine("EatFood", animal.transform.GetChild(1).gameObject);
+                StartCoroutine("EatFood", nearestFood.transform.GetChild(1).gameObject);
             }
-            if (animal.transform.GetChild(2).gameObject.activeSelf) {
+            if (nearestFood.transform.GetChild(2).gameObject.activeSelf) {
                 isEating = true;
-                StartCoroutine("EatFood", animal.transform.GetChild(2).gameObject);
+                StartCoroutine("EatFood", nearestFood.transform.GetChild(2).gameObject);
             }
         } else if (!isEating) {
             foreach(HumanController human in humans) {
@@ -426,11 +426,11 @@ public class PlayerController : MonoBehaviour {
         player.transform.position = stPos.position;
         player.transform.rotation = stPos.rotation;
         jumptimer = 0.8f;
-        trforlocalscale = trForward.localScale;
+        trForwardLocalScale = trForward.localScale;
         player.GetComponent<Rigidbody>().useGravity = true;
 		gm = GetComponent<GameManager>();
 		anim = GameObject.Find("Fly").GetComponent<Animator>();
-		rbpl = player.GetComponent<Rigidbody>();
+		playerRigidbody = player.GetComponent<Rigidbody>();
         prevCorrupted = new Dictionary<GameObject, float>();
         foreach(HumanController human in humans) {
             human.Gotcha += HumanSmashes;
@@ -556,7 +556,7 @@ public class PlayerController : MonoBehaviour {
 
     public bool isNektar;
     public bool isDew;
-    Rigidbody rbpl;
+    Rigidbody playerRigidbody;
 
     /// <summary>
     /// Number of foods placed by Awake. Afterwards it goes negative to count foods awaiting
