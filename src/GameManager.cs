@@ -177,9 +177,7 @@ public class GameManager : MonoBehaviour
 
     public void LoadPlayerData()
     {
-        int gold = 2000;
-        gold = 0;
-        playerGold = PlayerPrefs.GetInt("gold", gold);
+        playerGold = PlayerPrefs.GetInt("gold", 0);
 
         // "tutor" stays 0 until SaveTutor runs, so the tutorial shows on every load until then.
         int flag = PlayerPrefs.GetInt("tutor", 0);

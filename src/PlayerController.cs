@@ -496,9 +496,9 @@ public class PlayerController : MonoBehaviour {
             gm.Lose();
         }
 
-        barHealth.fillAmount = (float)healthCurrent / (float)healthMax;
+        barHealth.fillAmount = (float)healthCurrent / healthMax;
         barEnergy.fillAmount = energyCurrent / energyMax;
-        barFood.fillAmount = (float)foodCurrent / (float)foodMax;
+        barFood.fillAmount = (float)foodCurrent / foodMax;
 
         if (healthCurrent > healthMax) {
             healthCurrent = healthMax;

@@ -88,17 +88,17 @@ public class UpgradeManager : MonoBehaviour
         if (agilityLvl == 10)
         {
             agilityCountText.text = "FULL";
-            btnEN.GetComponent<Image>().color = btnOff;
+            btnEN.color = btnOff;
         }
         if (foodLvl == 10)
         {
             foodCountText.text = "FULL";
-            btnFD.GetComponent<Image>().color = btnOff;
+            btnFD.color = btnOff;
         }
         if (disgustLvl == 10)
         {
             disgustCountText.text = "FULL";
-            btnDG.GetComponent<Image>().color = btnOff;
+            btnDG.color = btnOff;
         }
     }
 
