@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class HealthIndicator : MonoBehaviour {
 
-	GameObject p;
+	GameObject cameraObject;
 	public Transform ind,indb;
 	public float proc;
 	void Awake()
 	{
-		p=GameObject.Find("Camera");
+		cameraObject=GameObject.Find("Camera");
 	}
 
 	// Update is called once per frame
@@ -18,6 +18,6 @@ public class HealthIndicator : MonoBehaviour {
 		ind.localScale=new Vector3(proc,1,1);
 		indb.localScale=new Vector3(1-proc,1,1);
 
-		transform.LookAt(p.transform.position);
+		transform.LookAt(cameraObject.transform.position);
 	}
 }
